@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class Gibs : MonoBehaviour
+{
+    ParticleSystem system;
+    private void Start()
+    {
+        system = gameObject.GetComponent<ParticleSystem>();
+
+        system.emissionRate = transform.parent.GetComponent<Rigidbody2D>().velocity.magnitude * 100;
+    }
+
+    private void Update()
+    {
+        system.emissionRate -= Time.deltaTime * 5000;
+
+        if(system.emissionRate <= 0)
+        {
+            transform.parent = null;
+        }
+    }
+}
