@@ -47,8 +47,7 @@ public class PlayerScoring : MonoBehaviour
 
             if (speed > 5)
             {
-                Vector2 velocityMag = (col.gameObject.GetComponent<Rigidbody2D>().velocity - velocityVector);
-                Debug.Log(velocityMag.magnitude);
+                Debug.Log((col.gameObject.GetComponent<Rigidbody2D>().velocity - velocityVector).magnitude);
 
                 gibs = Instantiate(gibsPrefab, col.transform.position, Quaternion.LookRotation(col.transform.position - transform.position), col.transform) as GameObject;
 
